@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class Projectile : MonoBehaviour
+{
+    public Rigidbody2D rigid;
+    public int speed = 2;
+
+    void Start()
+    {
+
+        rigid = GetComponent<Rigidbody2D>();
+        Vector3 velocity = rigid.velocity;
+        // Set once at Start and scaled by that frame's time, e.g. speed 2 at 60 fps gives about
+        // -0.033.
+        velocity.x = -speed * Time.deltaTime;
+        rigid.velocity = velocity;
+    }
+
+    private void OnTriggerEnter2D(Collider2D col)
+    {
+        // A player ball hit scores 2 and removes this after 0.2 seconds.
+        if (col.tag == "PlayerBall")
+        {
+            GameController.instance.IncreaseScore(2);
+            Destroy(gameObject, .2f);
+        }
+    }
+
+    void Update()
+    {
+        
+    }
+}
