@@ -124,6 +124,20 @@ public class AdManager : MonoBehaviour {
     }
 
 
+    /// <summary>
+    /// RewardBasedVideoAd.Instance outlives the scene, so a destroyed AdManager takes its handlers off it.
+    /// </summary>
+    private void OnDestroy() {
+        rewardBasedVideo.OnAdLoaded -= HandleRewardBasedVideoLoaded;
+        rewardBasedVideo.OnAdFailedToLoad -= HandleRewardBasedVideoFailedToLoad;
+        rewardBasedVideo.OnAdOpening -= HandleRewardBasedVideoOpened;
+        rewardBasedVideo.OnAdStarted -= HandleRewardBasedVideoStarted;
+        rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+        rewardBasedVideo.OnAdClosed -= HandleRewardBasedVideoClosed;
+        rewardBasedVideo.OnAdLeavingApplication -= HandleRewardBasedVideoLeftApplication;
+    }
+
+
     public void HandleRewardBasedVideoLoaded(object sender, EventArgs args) {
         MonoBehaviour.print("HandleRewardBasedVideoLoaded event received");
     }

@@ -14,11 +14,8 @@ public class SpawnEnemies : MonoBehaviour
     public float maxY = 5.2f;
     public float timeBetweenSpawns = 3;
     public float minTimeBetweenSpawns = 1;
-    /// <summary>
-    /// Static, so counts outlive this instance and carry into later scene loads.
-    /// </summary>
-    static int noOfSpawnedEnemies = 1;
-    static int targetNumberOfEnemies = 1;
+    int noOfSpawnedEnemies = 1;
+    int targetNumberOfEnemies = 1;
     bool spawnHard;
 
     private void Start()
