@@ -54,6 +54,7 @@ public class GameController : MonoBehaviour {
 
     public void RestartLevel() {
         ads.ShowInterstital();
+        ads.DestroyAds();
         SceneManager.LoadScene(1);
 
     }

@@ -161,6 +161,9 @@ public class Player : MonoBehaviour
 
     public void Die()
     {
+        // Die disables this below, so a hit in the 2 seconds before destruction doesn't end the game again.
+        if (!enabled)
+            return;
         GameObject[] objs = GameObject.FindGameObjectsWithTag("Enemy");
 
         foreach (GameObject obj in objs)

@@ -10,9 +10,8 @@ public class Projectile : MonoBehaviour
 
         rigid = GetComponent<Rigidbody2D>();
         Vector3 velocity = rigid.velocity;
-        // Set once at Start and scaled by that frame's time, e.g. speed 2 at 60 fps gives about
-        // -0.033.
-        velocity.x = -speed * Time.deltaTime;
+        // Set once at Start; velocity is in units per second, so speed 2 moves 2 units left each second.
+        velocity.x = -speed;
         rigid.velocity = velocity;
     }
 

@@ -147,6 +147,7 @@ public class GameTests {
         Object.Instantiate(SpawnEnemies.instance.enemyObj2, new Vector3(2, 0), Quaternion.identity);
         Run("hit Projectile(Clone) PlayerBall(Clone)");
         Assert.Equal("2", Shown("TextScore"));
+        Assert.Equal(-2, Find("Projectile(Clone)").GetComponent<Rigidbody2D>().velocity.x);
         Run("hit Player Projectile(Clone)");
         Assert.Equal(0, Player.instance.health);
         Assert.NotNull(Find("GameOver"));
@@ -228,13 +229,14 @@ public class GameTests {
     }
 
     [Fact]
-    public void RestartLevelShowsAnInterstitialAndStartsANewGame() {
+    public void RestartLevelShowsAnInterstitialRemovesTheBannerAndStartsANewGame() {
         Run("click StartGame");
         var old = GameController.instance;
         old.IncreaseScore(3);
         Player.instance.ReduceHealth(1);
         Run("click RestartLevel");
         Assert.Contains("Ad: interstitial", output.ToString());
+        Assert.Contains("removed", output.ToString());
         Assert.NotSame(old, GameController.instance);
         Assert.Equal((0, 3), (GameController.instance.score, Player.instance.health));
     }
