@@ -1,5 +1,5 @@
 // The host: plays Unity's part for the game. It builds the menu (scene 0) and the game (scene 1) as the
-// editor would, then takes one command a line: click, drag, tap, hit and wait.
+// editor would, then takes one command per line: click, drag, tap, hit and wait.
 using System;
 using System.Globalization;
 using System.Linq;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of the game, each from fresh PlayerPrefs through the example's scenes and commands. The engine's
+/// One test per feature of the game, each from fresh PlayerPrefs through the example's scenes and commands. The engine's
 /// state is static, so the tests stay in this one class and run one at a time.
 /// </summary>
 public class GameTests {
